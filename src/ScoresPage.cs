@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System;
 using System.Text;
 using System.Xml;
-using dreamloLeaderBoard; 
+using static dreamloLeaderBoard;
 
 /// <summary>
 /// Leaderboard page. Scores are fetched online, rows slide in after a delay, the player's own entry
