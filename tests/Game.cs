@@ -69,12 +69,20 @@ public sealed class Game : IDisposable
 				return;
 			}
 			Step(1);
-			if (i % 30 == 0)
+			// Leaves time for the leaderboard's answers, which come in real time.
+			if (i % 2 == 0)
 			{
 				System.Threading.Thread.Sleep(1);
 			}
 		}
 		Assert.Fail("Gave up waiting for " + what);
+	}
+
+	/// <summary>Adds a score to the leaderboard stand-in, as curl would.</summary>
+	public void AddScore(string name, int score)
+	{
+		WWW www = new WWW(board.url + "code/add/" + name + "/" + score);
+		Assert.True(System.Threading.SpinWait.SpinUntil(() => www.isDone, 5000));
 	}
 
 	public void Tap(KeyCode key)
@@ -154,5 +162,87 @@ public sealed class Game : IDisposable
 			}
 		}
 		throw new MissingFieldException(name);
+	}
+}
+
+public static class GameExtensions
+{
+	public static void ToTitle(this Game game)
+	{
+		game.Until(() => game.page is TitlePage && Game.Get<FContainer>(game.page, "_hudHolder").scale == 1f, 10f, "the title page");
+	}
+
+	/// <summary>From the title, O on start, then waits until the formation has dropped in.</summary>
+	public static InGamePage StartRun(this Game game)
+	{
+		game.ToTitle();
+		game.Tap(KeyCode.JoystickButton0);
+		game.Until(() => game.page is InGamePage, 4f, "the run");
+		game.Until(() => Game.Get<bool>(game.run, "_ready") && game.Enemies().Count > 0 && game.Enemies().TrueForAll(e => e.active), 12f, "the formation");
+		return game.run;
+	}
+
+	public static List<GSpriteEnemyGameObject> Enemies(this Game game)
+	{
+		return Game.Get<List<GSpriteEnemyGameObject>>(game.run, "_enemies");
+	}
+
+	/// <summary>Takes the formation away but for the number of enemies given, as if the rest were shot down.</summary>
+	public static void ClearEnemies(this Game game, int keep)
+	{
+		List<GSpriteEnemyGameObject> enemies = game.Enemies();
+		while (enemies.Count > keep)
+		{
+			enemies[^1].RemoveFromContainer();
+			enemies[^1].CleanUp();
+			enemies.RemoveAt(enemies.Count - 1);
+		}
+	}
+
+	/// <summary>Shoots the last enemy left: a shot of the ship's put where the enemy is.</summary>
+	public static void ClearLevel(this Game game)
+	{
+		game.ClearEnemies(1);
+		game.Shoot(game.Enemies()[0]);
+	}
+
+	public static void Shoot(this Game game, FNode target)
+	{
+		Bullet bullet = new Bullet();
+		bullet.SetPosition(target.GetPosition());
+		game.run.AddChild(bullet);
+		Game.Get<List<GSpriteWeaponGameObject>>(game.run, "_weapons").Add(bullet);
+		game.Step(1);
+	}
+
+	/// <summary>An enemy shot put where the ship is.</summary>
+	public static void HitShip(this Game game)
+	{
+		EnemyBulletOne shot = new EnemyBulletOne(Color.red);
+		shot.SetPosition(game.Ship().GetPosition());
+		InGamePage._enemyWeapons.Add(shot);
+		Futile.stage.AddChild(shot);
+		game.Step(1);
+	}
+
+	public static int Lives(this Game game)
+	{
+		return Game.Get<List<LifeHud>>(game.run, "_lifeHud").Count;
+	}
+
+	public static Player Ship(this Game game)
+	{
+		return game.run._player[0];
+	}
+
+	/// <summary>Steers the ship with the stick, a frame at a time, towards the x the function gives.</summary>
+	public static void SteerTo(this Game game, Func<float> x)
+	{
+		float distance = x() - game.Ship().x;
+		if (Math.Abs(distance) > 4f)
+		{
+			Input.Push("Horizontal", Math.Sign(distance), 1);
+		}
+		game.Step(1);
 	}
 }
