@@ -20,6 +20,8 @@ public sealed class Game : IDisposable
 
 	public Game(params string[] receipts)
 	{
+		// The leaderboard's answers come on pool threads, which must not wait behind the test's.
+		System.Threading.ThreadPool.SetMinThreads(8, 8);
 		PlayerPrefs.Load(_prefs);
 		Debug.output = log;
 		InGamePage._enemyWeapons.Clear();

@@ -81,6 +81,8 @@ public class BonusAndLevelTests
 
 		Game.Call(run, "CreateScoreCoinBonus");
 		ScoreCoinBonus coin = (ScoreCoinBonus)bonuses[^1];
+		// In the middle, no piece can fly out of the ship's reach.
+		coin.x = 0f;
 		game.Until(() => { game.SteerTo(() => coin.x); return coin.y < 0f; }, 10f, "the coin to come down");
 		game.Tap(KeyCode.JoystickButton0);
 		game.Until(() => particles.Count > 0, 1f, "the coin to be shot");
