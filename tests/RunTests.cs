@@ -135,6 +135,12 @@ public class BonusAndLevelTests
 		Assert.Equal("1", Game.Get<FLabel>(game.page, "_level").text);
 		Assert.Equal(score.ToString("#,##0"), Game.Get<FLabel>(game.page, "_newScore").text);
 		Assert.Equal(score, PlayerPrefs.GetInt("highscore"));
+
+		game.Until(() => Game.Get<bool>(game.page, "_menuEnabled"), 5f, "the game over page's menu");
+		game.Stick("Vertical", -1f);
+		Assert.Equal("Main", Game.Get<object>(game.page, "_menu").ToString());
+		game.Tap(KeyCode.JoystickButton0);
+		game.Until(() => game.page is TitlePage, 3f, "the title page");
 	}
 
 	[Fact]
