@@ -248,9 +248,9 @@ public class GameOverPage : GPage {
 		_mainMenuButton.label.alpha = 0.0f;
 		_hudHolder.AddChild(_mainMenuButton);
 		
-		// Without the full game no post happens, so the buttons appear on their own timers. In the
-		// full game they wait for the web response.
-		if (!GMain.instance.FullGame()) {
+		// Without the full game or a stored name no post happens, so the buttons appear on their own
+		// timers. Otherwise they wait for the web response.
+		if (!GMain.instance.FullGame() || !PlayerPrefs.HasKey("lbn")) {
 			GMain.instance.StartCoroutine(MainMenuButton());
 		}
 		
@@ -273,7 +273,7 @@ public class GameOverPage : GPage {
 		// Must follow the save above so the posted value already includes this round.
 		CheckPlayerUsername();
 		
-		if (GMain.instance.FullGame()) {
+		if (GMain.instance.FullGame() && PlayerPrefs.HasKey("lbn")) {
 			_waitingLabel.alpha = 0.0f;
 			_waitingLabel.scale = 0.3f;
 			_waitingLabel.y = - 185.0f + GMain.instance.hudOffsetVertical;
@@ -336,7 +336,7 @@ public class GameOverPage : GPage {
 		_scoresButton.label.alpha = 0.0f;
 		_hudHolder.AddChild(_scoresButton);
 		
-		if (!GMain.instance.FullGame()) {
+		if (!GMain.instance.FullGame() || !PlayerPrefs.HasKey("lbn")) {
 			GMain.instance.StartCoroutine(ScoresButton());
 		}
 
@@ -485,9 +485,12 @@ public class GameOverPage : GPage {
 	}
 	
 	/// <summary>
-	/// Both buttons are disabled, so a second press cannot start another fade and transition.
+	/// Picks the title page. Both buttons and the controller menu are disabled, so a second press
+	/// cannot start another fade and transition.
 	/// </summary>
 	private void HandleMainMenuButtonRelease(FButton button) {
+		_menu = Menu.Main;
+		_menuEnabled = false;
 		CleanUp();
 		
 		Go.to(button.label, 0.25f, new TweenConfig().floatProp("scale", 10.0f).floatProp("alpha", 0.0f));

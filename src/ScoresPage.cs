@@ -323,8 +323,9 @@ public class ScoresPage : GPage
 		_mainMenuButton.isEnabled = false;
 		
 		// Without full game, the button is shown at once as well as after the fetch. Two runs of
-		// MainMenuButton then both start the looping tween with id 55.
-		if(!GMain.instance.FullGame())
+		// MainMenuButton then both start the looping tween with id 55. In the full game with no
+		// stored name nothing is fetched, so it is shown at once.
+		if(!GMain.instance.FullGame() || !PlayerPrefs.HasKey("lbn"))
 		{
 			GMain.instance.StartCoroutine(MainMenuButton());
 		}
@@ -527,6 +528,7 @@ public class ScoresPage : GPage
 		Go.to(this.stage, 2f, new TweenConfig().floatProp("alpha", 0f, false).onComplete(HandleSceneTransition));
 		
 		_mainMenuButton.isEnabled = false;
+		_menuEnable = false;
 	}
 	
 	private void HandleSceneTransition(AbstractTween tween)
@@ -568,8 +570,8 @@ public class ScoresPage : GPage
 	}
 	
 	/// <summary>
-	/// Any release of the left stick allows a new selection. _canSwitchMenuItem is never cleared,
-	/// so holding up_O fires on every frame while it is held.
+	/// Any release of the left stick allows a new selection. Confirming turns the menu off, so the
+	/// fade and transition start once.
 	/// </summary>
 	private void HandleOuya()
 	{
@@ -595,8 +597,7 @@ public class ScoresPage : GPage
 						Go.to(_mainMenuButton,0.25f,new TweenConfig().floatProp("x",Futile.screen.halfWidth + 100f,false).floatProp("alpha",0f,false).setEaseType(EaseType.BackIn));
 						Go.to(_selectionRect,0.1f,new TweenConfig().setDelay(0.1f).floatProp("height",0f,false));
 					
-						// No guard against repeats. Each call starts another stage fade, each with
-						// its own transition callback.
+						// Turns the menu off, so no further press starts another stage fade.
 						HandleMainMenuButtonRelease(_mainMenuButton);
 						
 						MasterAudio.PlaySound("Menu_tick");

@@ -78,7 +78,7 @@ public class StatsPage : GPage
 
     /// <summary>
     /// Both outcomes start the same two coroutines, so a failed post still brings up the menu;
-    /// these are the only calls that enable the buttons and set _menuEnabled.
+    /// with no post, CheckPlayerUsername starts them instead.
     /// </summary>
     IEnumerator WaitForCreateScore(WWW www)
     {
@@ -100,16 +100,19 @@ public class StatsPage : GPage
     }
 
     /// <summary>
-    /// A score is posted only in the full game and only when a player name is stored under "lbn".
+    /// A score is posted only in the full game and only when a player name is stored under "lbn";
+    /// otherwise the buttons are revealed at once.
     /// </summary>
     public void CheckPlayerUsername()
     {
-        if (GMain.instance.FullGame())
+        if (GMain.instance.FullGame() && PlayerPrefs.HasKey("lbn"))
         {
-            if (PlayerPrefs.HasKey("lbn"))
-            {
-                CreateScore();
-            }
+            CreateScore();
+        }
+        else
+        {
+            GMain.instance.StartCoroutine(ContinueButton());
+            GMain.instance.StartCoroutine(MainMenuButton());
         }
     }
 
@@ -504,6 +507,10 @@ public class StatsPage : GPage
 
     private void HandleContinueButtonRelease(FButton button)
     {
+        // At level 50 the game is won, so Continue returns to the title page. The menu is turned
+        // off so no further press starts the transition again.
+        _menu = GMain.instance.level == 50 ? Menu.Main : Menu.Continue;
+        _menuEnabled = false;
         CleanUp();
         Go.to(button.label, 0.25f, new TweenConfig().floatProp("scale", 10.0f).floatProp("alpha", 0.0f));
         Go.to(stage, 2.0f, new TweenConfig().floatProp("alpha", 0.0f).onComplete(HandleSceneTransition));
@@ -515,6 +522,7 @@ public class StatsPage : GPage
         // _menu must be set before the fade starts, because HandleSceneTransition reads it when
         // the fade completes.
         _menu = Menu.Main;
+        _menuEnabled = false;
         CleanUp();
         Go.to(button.label, 0.25f, new TweenConfig().floatProp("scale", 10.0f).floatProp("alpha", 0.0f));
         Go.to(stage, 2.0f, new TweenConfig().floatProp("alpha", 0.0f).onComplete(HandleSceneTransition));

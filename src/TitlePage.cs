@@ -48,7 +48,8 @@ public class TitlePage : GPage {
 	/// </summary>
 	private bool _canSwitchMenuItem = true;
 	/// <summary>
-	/// CleanUp clears this so no further stick or confirm input is taken while the page fades out.
+	/// CleanUp and the button handlers clear this so no further stick or confirm input is taken
+	/// while the page fades out.
 	/// </summary>
 	private bool _menuEnabled = true;
 	private ContextMenu _specialOffer;
@@ -482,18 +483,24 @@ public class TitlePage : GPage {
 	}
 
 	private void HandleStartButtonRelease(FButton button) {
+		_menu = Menu.Start;
+		_menuEnabled = false;
 		button.scale = 1.0f;
 		button.sprite.color = Color.white;
 		// The page fades over 2 s and only then switches pages, so _menu at that moment decides
 		// the destination.
 		Go.to(stage, 2f, new TweenConfig().floatProp("alpha", 0f).onComplete(HandleSceneTransition));
 		// _highScoreButton is not disabled here. The stick path is gated by _menuEnabled, which
-		// CleanUp clears.
+		// is cleared above.
 		_startButton.isEnabled = false;
 		_controlsButton.isEnabled = false;
 	}
 
 	private void HandleControlsButtonRelease(FButton button) {
+		_menu = Menu.Tutorial;
+		_menuEnabled = false;
+		GMain.instance.tutorialWindow = true;
+		GMain.instance.tutorial = true;
 		button.scale = 1.0f;
 		button.sprite.color = Color.white;
 		Go.to(stage, 2f, new TweenConfig().floatProp("alpha", 0f).onComplete(HandleSceneTransition));
@@ -502,6 +509,8 @@ public class TitlePage : GPage {
 	}
 
 	private void HandleHighScoreButtonRelease(FButton button) {
+		_menu = Menu.Scores;
+		_menuEnabled = false;
 		button.scale = 1.0f;
 		button.sprite.color = Color.white;
 		Go.to(stage, 2f, new TweenConfig().floatProp("alpha", 0f).onComplete(HandleSceneTransition));

@@ -227,6 +227,21 @@ public static class GameExtensions
 		game.Step(1);
 	}
 
+	/// <summary>A touch at a stage position (origin at the centre) for one frame.</summary>
+	public static void Touch(this Game game, float stageX, float stageY, TouchPhase phase)
+	{
+		Input.SetTouches(new Touch { position = new Vector2(stageX + 640f, stageY + 360f), phase = phase });
+		game.Step(1);
+	}
+
+	/// <summary>Touches the middle of the button and lets go.</summary>
+	public static void Press(this Game game, FButton button)
+	{
+		Vector2 at = button.LocalToStage(Vector2.zero);
+		game.Touch(at.x, at.y, TouchPhase.Began);
+		game.Touch(at.x, at.y, TouchPhase.Ended);
+	}
+
 	public static int Lives(this Game game)
 	{
 		return Game.Get<List<LifeHud>>(game.run, "_lifeHud").Count;

@@ -35,6 +35,25 @@ public class PageTests
 	}
 
 	[Fact]
+	public void TouchedMenuButtonsOpenThePageTheyNameAndTheFadeTakesNoMoreInput()
+	{
+		using Game game = new Game().Load();
+		game.ToTitle();
+		game.Press(Game.Get<FButton>(game.page, "_highScoreButton"));
+		game.Until(() => game.page is ScoresPage, 3f, "the scores page");
+		game.Until(() => Game.Get<bool>(game.page, "_menuEnable"), 10f, "the scores page's menu");
+		game.Press(Game.Get<FButton>(game.page, "_mainMenuButton"));
+		game.Tap(KeyCode.JoystickButton0);
+		game.ToTitle();
+		game.Seconds(2f);
+		Assert.True(game.Shows("start"));
+
+		game.Press(Game.Get<FButton>(game.page, "_controlsButton"));
+		game.Until(() => game.page is InGamePage, 3f, "the guide");
+		game.Until(() => game.OnStage<TutorialWindow>().Any(), 8f, "the guide's window");
+	}
+
+	[Fact]
 	public void TheGuideShowsItsWindowAndAStartsTheRunAtLevelZero()
 	{
 		using Game game = new Game().Load();
@@ -95,5 +114,30 @@ public class FullGameTests
 		WWW board = new WWW(game.board.url + "code/pipe");
 		game.Until(() => board.isDone, 5f, "the board");
 		Assert.StartsWith("dave|" + PlayerPrefs.GetInt("highscore") + "|", board.text);
+	}
+
+	[Fact]
+	public void WithoutALeaderboardNameTheMenusStillOpenAndTouchedButtonsGoWhereTheySay()
+	{
+		using Game game = new Game("galaxoid_full_game").Load();
+		game.ToTitle();
+		game.Stick("Vertical", 1f);
+		game.Tap(KeyCode.JoystickButton0);
+		game.Until(() => game.page is ScoresPage && Game.Get<bool>(game.page, "_menuEnable"), 10f, "the scores page's menu");
+		game.Tap(KeyCode.JoystickButton0);
+		game.ToTitle();
+
+		game.main.GoToPage(GPageType.StatsPage);
+		game.Until(() => Game.Get<bool>(game.page, "_menuEnabled"), 10f, "the stats page's menu");
+		game.Stick("Vertical", -1f);
+		game.Press(Game.Get<FButton>(game.page, "_continueButton"));
+		game.Until(() => game.page is InGamePage && Game.Get<bool>(game.run, "_ready"), 8f, "the run");
+
+		for (int i = 0; i < 5; i++)
+		{
+			game.HitShip();
+			game.Seconds(0.5f);
+		}
+		game.Until(() => game.page is GameOverPage && Game.Get<bool>(game.page, "_menuEnabled"), 15f, "the game over page's menu");
 	}
 }

@@ -46,25 +46,19 @@ public class RunTests
 	{
 		using Game game = new Game().Load();
 		game.ToTitle();
-		Touch(game, 0f, 0f, TouchPhase.Began);
-		Touch(game, 0f, 0f, TouchPhase.Ended);
+		game.Touch(0f, 0f, TouchPhase.Began);
+		game.Touch(0f, 0f, TouchPhase.Ended);
 		game.Until(() => game.page is InGamePage, 3f, "the fade to the run");
 
 		game.Until(() => Game.Get<bool>(game.run, "_ready"), 8f, "the run");
 		float x = game.Ship().x;
-		Touch(game, -300f, -200f, TouchPhase.Began);
-		Touch(game, -260f, -200f, TouchPhase.Moved);
+		game.Touch(-300f, -200f, TouchPhase.Began);
+		game.Touch(-260f, -200f, TouchPhase.Moved);
 		Assert.Equal(x + 50f, game.Ship().x, 0.01f);
 
 		game.Until(() => !Game.Get<bool>(game.run, "_disableFire"), 8f, "fire to be allowed");
-		Touch(game, 300f, -200f, TouchPhase.Began);
+		game.Touch(300f, -200f, TouchPhase.Began);
 		Assert.NotEmpty(Game.Get<List<GSpriteWeaponGameObject>>(game.run, "_weapons"));
-	}
-
-	private static void Touch(Game game, float stageX, float stageY, TouchPhase phase)
-	{
-		Input.SetTouches(new Touch { position = new Vector2(stageX + 640f, stageY + 360f), phase = phase });
-		game.Step(1);
 	}
 }
 
@@ -156,6 +150,8 @@ public class BonusAndLevelTests
 		}
 		game.ClearLevel();
 		Assert.Equal(3, game.main.level);
-		game.Until(() => game.page is GameOverPage, 6f, "the game over page");
+		game.Until(() => game.page is GameOverPage && Game.Get<bool>(game.page, "_menuEnabled"), 10f, "the game over page's menu");
+		game.Press(Game.Get<FButton>(game.page, "_mainMenuButton"));
+		game.ToTitle();
 	}
 }
