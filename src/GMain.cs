@@ -233,6 +233,7 @@ public class GMain : MonoBehaviour, OuyaSDK.IMenuButtonUpListener, OuyaSDK.IMenu
 	
 	
 	public static Int64 ToUnixTimestamp(DateTime target) {
+		if (target.Kind == DateTimeKind.Local) { target = target.ToUniversalTime(); }
         var date = new DateTime(1970, 1, 1, 0, 0, 0, target.Kind);
         var unixTimestamp = Convert.ToInt64((target - date).TotalSeconds);
 

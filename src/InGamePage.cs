@@ -40,7 +40,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 	private int lifeBonusKillCount = 0;
 	private int lifeBonusKillInterval = RXRandom.Range(55, 135);
 	private int weaponBonusKillCount = 0;
-	private int weaponBonusKillInterval = RXRandom.Range(58, 15);
+	private int weaponBonusKillInterval = RXRandom.Range(58, 185);
 
 	private float _currentLifeHudPosX = -Futile.screen.halfWidth + 55f;
 	private float _scoreCoinBonusInterval = RXRandom.Range(30, 60);
@@ -749,6 +749,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 		_gameScreenHolder.AddChild(_hudHolder);
 		AddChild(_gameScreenHolder);
 		_effectHolder.AddChild(fParticleSystem);
+		_hudHolder.AddChild(scoreMultiplierParticleSystem);
 		_hudHolder.scale = 0f;
 		CreateControlHud();
         Go.to(stage, 2f, new TweenConfig().floatProp("alpha", 1f));
@@ -841,7 +842,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
             pulsator.RemoveTargetObject(scoreMultiplierEffectLabel);
         }
 		pulsator.AddPulsateProperty(scoreMultiplierEffectLabel, "scale", scoreMultiplierEffectLabel.scale, scoreMultiplierEffectLabel.scale + 0.25f, 1f);
-		pulsator.AddPulsateProperty(scoreMultiplierEffectLabel, "rotation", scoreMultiplierEffectLabel.rotation - 5, scoreMultiplierEffectLabel.scale + 5f, 2f);
+		pulsator.AddPulsateProperty(scoreMultiplierEffectLabel, "rotation", scoreMultiplierEffectLabel.rotation - 5, scoreMultiplierEffectLabel.rotation + 5f, 2f);
     }
     ///Reset Score Multiplier Label
     private void ResetScoreMulitplierLabel() {
@@ -1109,7 +1110,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
         _levelLabel.scale = 0.35f;
         _levelLabel.color = Color.white;
         _hudHolder.AddChild(_levelLabel);
-        _level.text = (GMain.instance.level).ToString();
+        _level.text = (GMain.instance.level + 1).ToString();
         _level.anchorX = 0.5f;
         _level.anchorY = 1f;
         _level.x = -Futile.screen.halfWidth + 100f + GMain.instance.hudOffsetHorizontal;
@@ -2908,9 +2909,9 @@ public class InGamePage : GPage, FMultiTouchableInterface {
                 
                 // Bullets bounced off a spinning enemy travel down and can damage the player.
                 if(tempWeapon.direction == "down" && tempWeapon.playerCollision) {
+                    if (_player.Count == 0) { break; }
                     Player playerToHit = _player[0];
 					Rect playerToHitRect = playerToHit.GetTextureRectRelativeToContainer();
-                    if (_player.Count == 0) { break; }
                     if(RXRectExtensions.CheckIntersect(tempWeaponRect, playerToHitRect)) {
 					    PlayerHit();
 					    tempWeapon.RemoveFromContainer();
@@ -3005,7 +3006,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 				if (_cInputHandler.down_O) { HandleFire (); }
 				if (_cInputHandler.down_LB) {if (_specialWeaponCount > 0) {HandleWeaponButtonPress (_specialWeapon);}}
 			} else {
-				if (_cInputHandler.up_A) { ExitTutorialWindow(); }
+				if (_cInputHandler.up_A && _tutorialWindow != null && GMain.instance.tutorialWindow) { ExitTutorialWindow(); }
 			}
 		}
     }

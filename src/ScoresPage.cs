@@ -64,8 +64,7 @@ public class ScoresPage : GPage
 	
 	/// <summary>
 	/// Breaks a line at the first space after every 20 characters. The space is kept at the start
-	/// of the next line. The limit then doubles, to 40, 80 and so on, so after the first break the
-	/// lines grow longer.
+	/// of the next line. The limit on the whole text then grows by 20, to 40, 60 and so on.
 	/// </summary>
 	public string ReturnSizedString(string s)
 	{
@@ -90,7 +89,7 @@ public class ScoresPage : GPage
                 resultString.Append("\n").Append(letter);
 
                 // We then increment to give some space for edge cases
-                resultStringLength += resultStringLength;
+                resultStringLength += 20;
             }
         }
 		 
@@ -237,6 +236,7 @@ public class ScoresPage : GPage
 			_noScores.color = GMain.instance.red;
 			_noScores.scale = 0.5f;
 			_hudHolder.AddChild(_noScores);
+			Go.to(_waitingLabel, 0.5f, new TweenConfig().floatProp("alpha",0f,false).onComplete(HandleWaitingLabelComplete));
 		}
 	}
 	

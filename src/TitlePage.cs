@@ -388,7 +388,7 @@ public class TitlePage : GPage {
 				scoreString = scoreNode.Attributes.GetNamedItem("score").Value.ToString();
 			}
 
-			WWW www = new WWW(GMain.instance.dreamloWebserviceURL + GMain.instance.publicCode + "/add/" + playerName + "/" + scoreString);
+			WWW www = new WWW(GMain.instance.dreamloWebserviceURL + GMain.instance.publicCode + "/add/" + WWW.EscapeURL(playerName) + "/" + scoreString);
 			
 			GMain.instance.StartCoroutine(WaitForDreamloScore(www));
 
@@ -600,7 +600,7 @@ public class TitlePage : GPage {
 		Go.to(title._ouya_U, 0.25f, new TweenConfig().floatProp("alpha", 1f).floatProp("y", -Futile.screen.halfHeight - 60).setEaseType(EaseType.BackOut));
 		Go.to(title._purchaseLabel, 0.25f, new TweenConfig().floatProp("alpha", 1f).floatProp("y", -Futile.screen.halfHeight - 60).setEaseType(EaseType.BackOut));
 		Go.to(title._trialRect, 0.25f, new TweenConfig().floatProp("alpha", 0f).floatProp("x", Futile.screen.halfWidth - 275).setEaseType(EaseType.BackOut));
-		Go.to(title._trialLabel, 0.25f, new TweenConfig().floatProp("alpha", 0f).floatProp("x", -Futile.screen.halfHeight - 275).setEaseType(EaseType.BackOut));
+		Go.to(title._trialLabel, 0.25f, new TweenConfig().floatProp("alpha", 0f).floatProp("x", Futile.screen.halfWidth - 275).setEaseType(EaseType.BackOut));
 	}
 
 	private void CreateBackground() {
