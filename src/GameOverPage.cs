@@ -250,7 +250,8 @@ public class GameOverPage : GPage {
 		
 		// Without the full game or a stored name no post happens, so the buttons appear on their own
 		// timers. Otherwise they wait for the web response.
-		if (!GMain.instance.FullGame() || !PlayerPrefs.HasKey("lbn")) {
+		bool postsScore = GMain.instance.FullGame() && PlayerPrefs.HasKey("lbn");
+		if (!postsScore) {
 			GMain.instance.StartCoroutine(MainMenuButton());
 		}
 		
@@ -273,7 +274,7 @@ public class GameOverPage : GPage {
 		// Must follow the save above so the posted value already includes this round.
 		CheckPlayerUsername();
 		
-		if (GMain.instance.FullGame() && PlayerPrefs.HasKey("lbn")) {
+		if (postsScore) {
 			_waitingLabel.alpha = 0.0f;
 			_waitingLabel.scale = 0.3f;
 			_waitingLabel.y = - 185.0f + GMain.instance.hudOffsetVertical;
@@ -336,7 +337,7 @@ public class GameOverPage : GPage {
 		_scoresButton.label.alpha = 0.0f;
 		_hudHolder.AddChild(_scoresButton);
 		
-		if (!GMain.instance.FullGame() || !PlayerPrefs.HasKey("lbn")) {
+		if (!postsScore) {
 			GMain.instance.StartCoroutine(ScoresButton());
 		}
 

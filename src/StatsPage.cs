@@ -620,17 +620,8 @@ public class StatsPage : GPage
                         Go.to(_mainMenuButton, 0.1f, new TweenConfig().floatProp("alpha", 0.0f));
                         Go.to(_selectionRect, 0.1f, new TweenConfig().setDelay(0.1f).floatProp("height", 0.0f));
 
-                        // At level 50, Continue is turned into a return to the title page, since
-                        // _menu decides the destination.
-                        if (GMain.instance.level == 50)
-                        {
-                            _menu = Menu.Main;
-                            HandleContinueButtonRelease(_continueButton);
-                        }
-                        else
-                        {
-                            HandleContinueButtonRelease(_continueButton);
-                        }
+                        // At level 50 the handler turns Continue into a return to the title page.
+                        HandleContinueButtonRelease(_continueButton);
                         MasterAudio.PlaySound("Menu_tick");
                         // Disabling input stops a held button from triggering the transition again
                         // on later frames.

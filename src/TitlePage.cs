@@ -499,6 +499,8 @@ public class TitlePage : GPage {
 	private void HandleControlsButtonRelease(FButton button) {
 		_menu = Menu.Tutorial;
 		_menuEnabled = false;
+		// These flags must be set before the fade ends, because HandleSceneTransition sends
+		// Tutorial to the same in-game page as Start.
 		GMain.instance.tutorialWindow = true;
 		GMain.instance.tutorial = true;
 		button.scale = 1.0f;
@@ -724,10 +726,6 @@ public class TitlePage : GPage {
 					Go.to(_startButton, 0.1f, new TweenConfig().floatProp("alpha", 0));
 					Go.to(_highScoreButton, 0.1f, new TweenConfig().floatProp("alpha", 0));
 					Go.to(_selectionRect, 0.1f, new TweenConfig().setDelay(0.1f).floatProp("height", 0));
-					// These flags must be set before the fade ends, because HandleSceneTransition
-					// sends Tutorial to the same in-game page as Start.
-					GMain.instance.tutorialWindow = true;
-					GMain.instance.tutorial = true;
 					HandleControlsButtonRelease(_controlsButton);
 					CleanUp();
 					MasterAudio.PlaySound("Menu_tick", null);
