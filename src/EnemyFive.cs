@@ -28,7 +28,7 @@ public class EnemyFive : GSpriteEnemyGameObject {
 		maxScoreSpecial = GMain.instance.maxEnemyFiveScoreSpecial;
 		speedX = 10.0f;
 		speedY = 15.0f;
-		color = (Color)GMain.instance.yellowTripper;
+		color = GMain.instance.yellowTripper;
 		// Picks a random movement pattern when the enemy is created.
 		movementTrait = RXRandom.Range (1, 6);
 

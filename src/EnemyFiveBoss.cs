@@ -24,7 +24,7 @@ public class EnemyFiveBoss : GSpriteEnemyGameObject {
 		killCount = 320;
 		speedX = 13.0f;
 		speedY = 18.0f;
-		color = (Color)GMain.instance.yellowTripper;
+		color = GMain.instance.yellowTripper;
 		movementTrait = 1;
 		canFire = true;
 

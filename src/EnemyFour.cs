@@ -29,7 +29,7 @@ public class EnemyFour : GSpriteEnemyGameObject {
 
 		speedX = 10.0f;
 		speedY = 15.0f;
-		color = (Color)GMain.instance.burntOrange;
+		color = GMain.instance.burntOrange;
 		// Picks a random movement pattern when the enemy is created.
 		movementTrait = RXRandom.Range (1, 6);
 

@@ -24,7 +24,7 @@ public class EnemyFourBoss : GSpriteEnemyGameObject {
 		killCount = 250;
 		speedX = 13.0f;
 		speedY = 18.0f;
-		color = (Color)GMain.instance.burntOrange;
+		color = GMain.instance.burntOrange;
 		movementTrait = 1;
 		canFire = true;
 

@@ -27,7 +27,7 @@ public class EnemyOne : GSpriteEnemyGameObject {
 		maxScoreSpecial = GMain.instance.maxEnemyOneScoreSpecial;
 		speedX = 10.0f;
 		speedY = 15.0f;
-		color = (Color)GMain.instance.green;
+		color = GMain.instance.green;
 		// Picks a random movement pattern when the enemy is created.
 		movementTrait = RXRandom.Range (1, 6);
 

@@ -263,7 +263,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 		set {
 			enemiesKilledBeforeHit = value;
 			if (enemiesKilledBeforeHit != 0) {
-				multiplierValue = ((float)enemiesKilledBeforeHit * 0.01f) + 1f;
+				multiplierValue = (enemiesKilledBeforeHit * 0.01f) + 1f;
 			} else {
 				multiplierValue = 1f;
 			}
@@ -1560,20 +1560,20 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 			// toward the multiplier.
 			EnemiesKilledBeforeHit++;
 			CheckMultiplierEffect();
-			if(enemy.groupedMovement) { score = (int)(rawShotAccuracy * enemy.maxScoreGroup) / 90; } else
-			if(!enemy.groupedMovement && !enemy.special) { score = (int)(rawShotAccuracy * enemy.maxScoreBreakout) / 90; } else
-			if(!enemy.groupedMovement && enemy.special) { score = (int)(rawShotAccuracy * enemy.maxScoreSpecial) / 90; } else { score = 0; }
+			if(enemy.groupedMovement) { score = (rawShotAccuracy * enemy.maxScoreGroup) / 90; } else
+			if(!enemy.groupedMovement && !enemy.special) { score = (rawShotAccuracy * enemy.maxScoreBreakout) / 90; } else
+			if(!enemy.groupedMovement && enemy.special) { score = (rawShotAccuracy * enemy.maxScoreSpecial) / 90; } else { score = 0; }
 		} else if (enemy.boss) {
 			if(enemy.GetType() == typeof(EnemyOneBoss)) {
-				score = (int)(rawShotAccuracy * GMain.instance.maxEnemyOneBossScore) / 90;
+				score = (rawShotAccuracy * GMain.instance.maxEnemyOneBossScore) / 90;
 			} else if(enemy.GetType() == typeof(EnemyTwoBoss)) {
-				score = (int)(rawShotAccuracy * GMain.instance.maxEnemyTwoBossScore) / 90;
+				score = (rawShotAccuracy * GMain.instance.maxEnemyTwoBossScore) / 90;
 			} else if(enemy.GetType() == typeof(EnemyThreeBoss)) {
-				score = (int)(rawShotAccuracy * GMain.instance.maxEnemyThreeBossScore) / 90;
+				score = (rawShotAccuracy * GMain.instance.maxEnemyThreeBossScore) / 90;
 			} else if(enemy.GetType() == typeof(EnemyFourBoss)) {
-				score = (int)(rawShotAccuracy * GMain.instance.maxEnemyFourBossScore) / 90;
+				score = (rawShotAccuracy * GMain.instance.maxEnemyFourBossScore) / 90;
 			} else if(enemy.GetType() == typeof(EnemyFiveBoss)) {
-				score = (int)(rawShotAccuracy * GMain.instance.maxEnemyFiveBossScore) / 90;
+				score = (rawShotAccuracy * GMain.instance.maxEnemyFiveBossScore) / 90;
 			}
 		}
 		float etpScore = score * multiplierValue;
@@ -1777,8 +1777,8 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 		int[,] pattern = _patternLoader.GetPattern(patternLevel);
 		int rowCount = _patternLoader.GetPatternWidth(patternLevel);
 		EnemyOneBoss enemyWidth = new EnemyOneBoss();
-		float X_BUFFER = (float)enemyWidth.width + 15;
-		float Y_BUFFER = (float)enemyWidth.height + 15;
+		float X_BUFFER = enemyWidth.width + 15;
+		float Y_BUFFER = enemyWidth.height + 15;
 		float xP = -(X_BUFFER * (rowCount - 1) / 2);
 		float yP = Futile.screen.halfHeight + 100f;
 		int count = 0;
@@ -1885,8 +1885,8 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 		EnemyOne enemyWidth = new EnemyOne();
 		// Spacing is the enemy size plus 40 % of it. For example, a 20-wide sprite gets 28 px
 		// between centres, and the row is centred on x = 0.
-		float X_BUFFER = (float)enemyWidth.width + ((float)enemyWidth.width/2.5f);
-		float Y_BUFFER = (float)enemyWidth.height + ((float)enemyWidth.height/2.5f);
+		float X_BUFFER = enemyWidth.width + (enemyWidth.width/2.5f);
+		float Y_BUFFER = enemyWidth.height + (enemyWidth.height/2.5f);
 		float xP = -(X_BUFFER * (rowCount - 1) / 2);
 		float yP = Futile.screen.halfHeight - 5f;
 		int count = 0;
@@ -2564,7 +2564,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 		// FPS is sampled every updateInterval seconds: the frames counted since the last sample
 		// are divided by the elapsed real time. For example, 12 frames in 0.2 s gives 60.
 		if ( timeNow > lastInterval + updateInterval ) {
-			fps = (float)frames / (float)(timeNow - lastInterval);
+			fps = frames / (float)(timeNow - lastInterval);
 			intFps = (int)fps;
 			frames = 0;
 			lastInterval = timeNow;
