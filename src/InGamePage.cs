@@ -705,15 +705,15 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 		AudioClip test = PlaylistController.activeAudio.clip;
 		string name = (test == null ? "empty" : test.name);
 		if (name == "in_game_1") {
-			pulsator.bpm = 120;
+			pulsator.bpm = GMain.inGameOneBPM;
 		} else if (name == "in_game_2") {
-			pulsator.bpm = 120;
+			pulsator.bpm = GMain.inGameTwoBPM;
 		} else if (name == "in_game_3") {
-			pulsator.bpm = 140;
+			pulsator.bpm = GMain.inGameThreeBPM;
 		} else if (name == "in_game_4") {
-			pulsator.bpm = 120;
+			pulsator.bpm = GMain.inGameFourBPM;
 		} else if (name == "in_game_5") {
-			pulsator.bpm = 130;
+			pulsator.bpm = GMain.inGameFiveBPM;
 		}
 	}
 
@@ -849,7 +849,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
         if (scoreMultiplierEffectLabel != null) {
             pulsator.RemoveTargetObject(scoreMultiplierEffectLabel);
             scoreMultiplierEffectLabel.RemoveFromContainer();
-            GMain.instance.RemoveTweensWithId(111);
+            GMain.instance.RemoveTweensWithId(GMain.scoreMutliplierBlinkTweenId);
         }
     }
     ///HandleMultiplierLabelEffectComplete - Removes FLabel from Parent
@@ -2238,7 +2238,7 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 		scoreMultiplierEffectLabel.x = -Futile.screen.halfWidth - 100;
 		scoreMultiplierEffectLabel.y = Futile.screen.halfHeight - 35;
 		_hudHolder.AddChild(scoreMultiplierEffectLabel);
-		Go.to(scoreMultiplierEffectLabel, 0.05f, new TweenConfig().colorProp("color", Color.cyan).setIterations(-1, LoopType.PingPong).setId(111));
+		Go.to(scoreMultiplierEffectLabel, 0.05f, new TweenConfig().colorProp("color", Color.cyan).setIterations(-1, LoopType.PingPong).setId(GMain.scoreMutliplierBlinkTweenId));
 		Go.to(scoreMultiplierEffectLabel, 0.25f, new TweenConfig().floatProp("x", Futile.screen.halfWidth - 275 - GMain.instance.hudOffsetHorizontal).setEaseType(EaseType.BackIn).onComplete(HandleMultiplierLabelMoveComplete));
 	}
 
