@@ -18,9 +18,9 @@ public class Background : FSprite
 	
 	public void Update()
 	{
-		// num already includes _speedY, so movement scales with speed squared: speed 12 gives 144
+		// step already includes _speedY, so movement scales with speed squared: speed 12 gives 144
 		// units per second.
-		float num = Time.smoothDeltaTime * _speedY;
+		float step = Time.smoothDeltaTime * _speedY;
 
 		if(GMain.instance.level == 9)
 		{
@@ -28,42 +28,42 @@ public class Background : FSprite
 			if(_speedY < _speedMax)
 				_speedY += 0.075f;
 
-			this.y -= _speedY * num;
+			this.y -= _speedY * step;
 		}
 		else if(GMain.instance.level == 19)
 		{
 			if(_speedY < _speedMax)
 				_speedY += 0.075f;
 
-			this.y -= _speedY * num;
+			this.y -= _speedY * step;
 		}
 		else if(GMain.instance.level == 29)
 		{
 			if(_speedY < _speedMax)
 				_speedY += 0.075f;
 
-			this.y -= _speedY * num;
+			this.y -= _speedY * step;
 		}
 		else if(GMain.instance.level == 39)
 		{
 			if(_speedY < _speedMax)
 				_speedY += 0.075f;
 
-			this.y -= _speedY * num;
+			this.y -= _speedY * step;
 		}
 		else if(GMain.instance.level == 49)
 		{
 			if(_speedY < _speedMax)
 				_speedY += 0.075f;
 
-			this.y -= _speedY * num;
+			this.y -= _speedY * step;
 		}
 		else
 		{
 			if(_speedY > _speedMin)
 				_speedY -= 0.075f;
 
-			this.y -= _speedY * num;
+			this.y -= _speedY * step;
 		}
 	}
 	

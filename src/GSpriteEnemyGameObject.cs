@@ -350,9 +350,9 @@ public class GSpriteEnemyGameObject : FSprite
         // The target is captured now: from 2.8 it swells to 4.8, ping-pongs five times, then
         // returns to 2.8. A call during another scale tween captures that tween's current scale.
         var growSwell = new Tween(this, 0.05f, new TweenConfig().floatProp("scale", scale + 2).setIterations(5, LoopType.PingPong));
-        var LowerSwell = new Tween(this, 0.025f, new TweenConfig().floatProp("scale",scale));
+        var lowerSwell = new Tween(this, 0.025f, new TweenConfig().floatProp("scale",scale));
         var myChain = new TweenChain();
-        myChain.append(growSwell).append(LowerSwell);
+        myChain.append(growSwell).append(lowerSwell);
 
         myChain.autoRemoveOnComplete = true;
 

@@ -45,7 +45,7 @@ public class GameOverPage : GPage {
 	
 	private FButton _mainMenuButton; 
 	private FButton _scoresButton;
-	private FLabel _levelComplete; 
+	private FLabel _gameOverLabel; 
 	private FLabel _shotAccuracyLabel;
 	private FLabel _shotAccuracy;
 	private FLabel _breakoutEnemiesKilledLabel;
@@ -130,11 +130,11 @@ public class GameOverPage : GPage {
 		// The HUD starts collapsed and is grown to full scale by the tween below.
 		_hudHolder.scale = 0.0f;
 
-		_levelComplete = new FLabel("phaserbank_font_12", "GAME OVER");
-		_levelComplete.y = 235.0f + GMain.instance.hudOffsetVertical;
-		_levelComplete.scale = 1.35f;
-		_levelComplete.color = GMain.instance.red;
-		_hudHolder.AddChild(_levelComplete);
+		_gameOverLabel = new FLabel("phaserbank_font_12", "GAME OVER");
+		_gameOverLabel.y = 235.0f + GMain.instance.hudOffsetVertical;
+		_gameOverLabel.scale = 1.35f;
+		_gameOverLabel.color = GMain.instance.red;
+		_hudHolder.AddChild(_gameOverLabel);
 		
 		_breakoutEnemiesKilledLabel = new FLabel("phaserbank_font_12", "BREAKOUT ENEMIES KILLED");
 		_breakoutEnemiesKilledLabel.y = 140.0f + GMain.instance.hudOffsetVertical;

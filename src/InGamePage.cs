@@ -54,8 +54,8 @@ public class InGamePage : GPage, FMultiTouchableInterface {
     private bool _specialWeaponSelected = false;
     private bool _allBreakout = false;
     private bool _disableFire = false;
-    private float _lTX;
-    private float _lTY;
+    private float _lastTouchX;
+    private float _lastTouchY;
 	private Rect _tRect = new Rect(-Futile.screen.halfWidth, -Futile.screen.height / 2, Futile.screen.halfWidth + 100, Futile.screen.height / 2);
 	private Rect _fireRect = new Rect(100, -Futile.screen.height / 2, Futile.screen.halfWidth - 100, Futile.screen.height / 2);
 
@@ -1576,10 +1576,10 @@ public class InGamePage : GPage, FMultiTouchableInterface {
 				score = (rawShotAccuracy * GMain.instance.maxEnemyFiveBossScore) / 90;
 			}
 		}
-		float etpScore = score * multiplierValue;
-		ScoreChange = (int)etpScore;
-		if(!enemy.groupedMovement) { EnemyBreakoutEffect(enemy, (int)etpScore); }
-		ScoreIdentifierEffect((int)etpScore, enemy);
+		float multipliedScore = score * multiplierValue;
+		ScoreChange = (int)multipliedScore;
+		if(!enemy.groupedMovement) { EnemyBreakoutEffect(enemy, (int)multipliedScore); }
+		ScoreIdentifierEffect((int)multipliedScore, enemy);
 	}
 
 	/// Handle Fire Method
@@ -3023,8 +3023,8 @@ public class InGamePage : GPage, FMultiTouchableInterface {
                     ///Player Touch Control T Section
                     if(_tRect.Contains(pos)) {
                         _lastTouchPos = pos;
-                        _lTX = _lastTouchPos.x;
-                        _lTY = _lastTouchPos.y;
+                        _lastTouchX = _lastTouchPos.x;
+                        _lastTouchY = _lastTouchPos.y;
                         if (!_touchBegan) { _touchBegan = true; }
                     }
                     ///Fire Method
@@ -3046,23 +3046,23 @@ public class InGamePage : GPage, FMultiTouchableInterface {
                     if(_tRect.Contains(pos)) {
                         if (!_touchBegan) {
                             _lastTouchPos = pos;
-                            _lTX = _lastTouchPos.x;
-                            _lTY = _lastTouchPos.y;
+                            _lastTouchX = _lastTouchPos.x;
+                            _lastTouchY = _lastTouchPos.y;
                             _touchBegan = true;
                         }                        
                         // Horizontal finger movement is applied to the ship at a gain of 1.25, so
                         // a 40 px drag moves it 50 px.
-                        if(pos.x > _lTX) {
-							_player[0].x += Math.Abs(pos.x - _lTX) * 1.25f;
+                        if(pos.x > _lastTouchX) {
+							_player[0].x += Math.Abs(pos.x - _lastTouchX) * 1.25f;
 							_player[0].Update();
 						}
-						if(pos.x < _lTX) {
-							_player[0].x -= Math.Abs(pos.x - _lTX) * 1.25f;
+						if(pos.x < _lastTouchX) {
+							_player[0].x -= Math.Abs(pos.x - _lastTouchX) * 1.25f;
 							_player[0].Update();
 						}
                         _lastTouchPos = pos;
-                        _lTX = _lastTouchPos.x;
-                        _lTY = _lastTouchPos.y;
+                        _lastTouchX = _lastTouchPos.x;
+                        _lastTouchY = _lastTouchPos.y;
                     }
                     ///Fire Method
                     if(_fireRect.Contains(pos) && _canFire && !_disableFire) {
@@ -3073,8 +3073,8 @@ public class InGamePage : GPage, FMultiTouchableInterface {
                     ///Reset Player if only one finger
                     if (touches.Length <= 1) {
 						_lastTouchPos = pos;
-						_lTX = _lastTouchPos.x;
-						_lTY = _lastTouchPos.y;
+						_lastTouchX = _lastTouchPos.x;
+						_lastTouchY = _lastTouchPos.y;
 					}
                 }
                 ///Touch Stationary Controls

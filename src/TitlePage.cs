@@ -569,10 +569,10 @@ public class TitlePage : GPage {
 	/// </summary>
 	private void CleanUp() {
 		GMain.instance.RemoveTweensWithId(55);
-		Tween shrinkScale = new Tween(_title, 0.15f, new TweenConfig().floatProp("y", 0)); 
+		Tween moveToCenter = new Tween(_title, 0.15f, new TweenConfig().floatProp("y", 0)); 
 		Tween grow = new Tween(_title, 0.15f, new TweenConfig().floatProp("scale", _title.scale * 3).floatProp("alpha", 0));
 		TweenChain _tweenChain = new TweenChain();
-		_tweenChain.appendDelay(0.2f).append(shrinkScale).appendDelay(0.2f).append(grow);
+		_tweenChain.appendDelay(0.2f).append(moveToCenter).appendDelay(0.2f).append(grow);
 		_tweenChain.autoRemoveOnComplete = true;
 		_tweenChain.play();
 
