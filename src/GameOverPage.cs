@@ -640,8 +640,6 @@ public class GameOverPage : GPage {
 					Go.to(_selectionRect, 0.1f, new TweenConfig().setDelay(0.1f).floatProp("height", 0.0f));
 					HandleMainMenuButtonRelease(_mainMenuButton);
 					MasterAudio.PlaySound("Menu_tick");
-					
-					_menuEnabled = false;
 				}
 			}
 		}

@@ -623,9 +623,6 @@ public class StatsPage : GPage
                         // At level 50 the handler turns Continue into a return to the title page.
                         HandleContinueButtonRelease(_continueButton);
                         MasterAudio.PlaySound("Menu_tick");
-                        // Disabling input stops a held button from triggering the transition again
-                        // on later frames.
-                        _menuEnabled = false;
                     }
                 }
                 else if (_menu == Menu.Main)
@@ -647,7 +644,6 @@ public class StatsPage : GPage
                         Go.to(_selectionRect, 0.1f, new TweenConfig().setDelay(0.1f).floatProp("height", 0.0f));
                         HandleMainMenuButtonRelease(_mainMenuButton);
                         MasterAudio.PlaySound("Menu_tick");
-                        _menuEnabled = false;
                     }
                 }
             }
